@@ -190,8 +190,8 @@ namespace FolderSizeCalc
                                     }
                                     FillList(i);
                                 }
-                                levelsCounted--;
                             }
+                            levelsCounted--;
                         }
 
                         // A folder is added after its subfolders, so dirList runs deepest first

@@ -26,6 +26,7 @@ namespace FolderSizeCalc
 
         private MainMenu mnuMenu;
         private MenuItem menuFile;
+        private MenuItem menuNew;
         private MenuItem menuView;
         private MenuItem menuExit;
         private MenuItem menuPrint;
@@ -106,6 +107,7 @@ namespace FolderSizeCalc
                 new System.ComponentModel.ComponentResourceManager(typeof (frmMain));
             mnuMenu = new MainMenu(components);
             menuFile = new MenuItem();
+            menuNew = new MenuItem();
             menuExit = new MenuItem();
             menuView = new MenuItem();
             menuB = new MenuItem();
@@ -172,14 +174,22 @@ namespace FolderSizeCalc
             menuFile.Index = 0;
             menuFile.MenuItems.AddRange(new[]
                                             {
+                                                menuNew,
                                                 menuExit,
                                             menuError
                                             });
             menuFile.Text = "&File";
             // 
+            // menuNew
+            // 
+            menuNew.Index = 0;
+            menuNew.Shortcut = Shortcut.CtrlN;
+            menuNew.Text = "&New";
+            menuNew.Click += menuNew_Click;
+            // 
             // menuExit
             // 
-            menuExit.Index = 0;
+            menuExit.Index = 1;
             menuExit.Text = "E&xit";
             menuExit.Click += menuExit_Click;
             // 
@@ -534,7 +544,7 @@ namespace FolderSizeCalc
             // 
             // menuError
             // 
-            menuError.Index = 1;
+            menuError.Index = 2;
             menuError.Shortcut = Shortcut.CtrlShiftE;
             menuError.Text = "&Error";
             menuError.Click += menuError_Click;

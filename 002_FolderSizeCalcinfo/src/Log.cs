@@ -54,6 +54,13 @@ namespace FolderSizeCalc.info
             }
             return;
         }
+        /// <summary>
+        /// Writes the message at DEBUG priority.
+        /// </summary>
+        public static void WriteToLog(LogType logType, String callingFunction, String message)
+        {
+            WriteToLog(logType, callingFunction, message, LogPriority.DEBUG);
+        }
         public static void WriteToLog(LogType logType, String callingFunction, Exception ex,  LogPriority import)
         {
             if (import != LogPriority.NONE)

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Configuration.Install;
 using System.Diagnostics;
 using FolderSizeCalc.info;
-using FolderSizeCalc.info.Enumerators;
 
 namespace FolderSizeCalc.Installer
 {

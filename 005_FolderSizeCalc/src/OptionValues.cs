@@ -583,6 +583,11 @@ namespace FolderSizeCalc
                                 case "/MIN":
                                 case "/MAX":
                                 case "/LEV":
+                                case "/TOP":
+                                case "/COP":
+                                case "/COL":
+                                case "/STA":
+                                case "/STO":
 
                                     if (debugMode)
                                     {

@@ -1,6 +1,5 @@
 using System;
 using FolderSizeCalc.info;
-using FolderSizeCalc.info.db;
 
 namespace FolderSizeCalc.web.calls
 {

@@ -1,9 +1,7 @@
 using System;
 
 using FolderSizeCalc.info;
-using FolderSizeCalc.info.db;
 using FolderSizeCalc.info.web;
-using FolderSizeCalc.info.web.support;
 using FolderSizeCalc.info.web.services;
 
 

@@ -4,7 +4,6 @@ using System.ServiceModel;
 using System.Data;
 using System.Data.SqlClient;
 
-using Fsc_Common;
 
 namespace FolderSizeCalc.info.data.classes
 {
