@@ -14,6 +14,7 @@ namespace FolderSizeCalc
 		private System.Windows.Forms.Label lblName;
 		private System.Windows.Forms.Label lblVersion;
 		private System.Windows.Forms.Timer tmrStart;
+		private frmMain main;
 		private System.ComponentModel.IContainer components;
 
 		public frmSplash()
@@ -76,6 +77,7 @@ namespace FolderSizeCalc
 			this.ShowInTaskbar = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "Folder Size Calculator";
+			this.Closing += new System.ComponentModel.CancelEventHandler(this.frmSplash_Closing);
 			this.Load += new System.EventHandler(this.frmSplash_Load);
 			this.ResumeLayout(false);
 		}
@@ -94,8 +96,25 @@ namespace FolderSizeCalc
 		{
 			this.tmrStart.Stop();
 			this.Hide();
-			frmMain main = new frmMain();
-			main.Show();
+			this.main = new frmMain();
+			this.main.Closed += new System.EventHandler(this.frmMain_Closed);
+			this.main.Show();
+		}
+
+		/// <summary>
+		/// While frmMain is open, its closing ends the program (frmMain_Closed). The application
+		/// exit that frmMain's Closing handler asks for stops here, so that it does not close
+		/// frmMain a second time (Mono raises frmMain's Closing again for it).
+		/// </summary>
+		private void frmSplash_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+		{
+			e.Cancel = this.main != null;
+		}
+
+		private void frmMain_Closed(object sender, EventArgs e)
+		{
+			this.main = null;
+			this.Close();
 		}
 	}
 }
