@@ -95,6 +95,23 @@ namespace FolderSizeCalc.Tests
         }
 
         [Fact]
+        public void AboutShowsWhereToGetSupportAndUpdatesAreCheckedWithTheSupportService()
+        {
+            string contact = null;
+            using (new StandIn("FSCPortal.exe"))
+            {
+                Assert.Equal(new[] { "About...", "Not Available" }, Gui.Run(() =>
+                {
+                    frmMain main = new frmMain();
+                    Click(main, "menuAbout_Click");
+                    Click(main, "menuUpdates_Click");
+                    main.Dispose();
+                }, dialog => contact = contact ?? Gui.Field<Label>(dialog, "lblContact").Text));
+            }
+            Assert.Equal("Support: project@mail.example", contact);
+        }
+
+        [Fact]
         public void RegistrationIsRefusedByTheLicenceService()
         {
             string empty = null, refused = null;
