@@ -15,23 +15,10 @@ namespace FolderSizeCalc
 		private System.Windows.Forms.Label lblDescription;
 		private System.Windows.Forms.Label lblContact;
 		private System.Windows.Forms.Button cmdOK;
-		private System.ComponentModel.Container components = null;
 
 		public frmAbout()
 		{
 			InitializeComponent();
-		}
-
-		protected override void Dispose( bool disposing )
-		{
-			if( disposing )
-			{
-				if (components != null)
-				{
-					components.Dispose();
-				}
-			}
-			base.Dispose( disposing );
 		}
 
 		#region Windows Form Designer generated code

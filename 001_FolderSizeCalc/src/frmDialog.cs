@@ -12,23 +12,10 @@ namespace FolderSizeCalc
 		/// Stepped by frmMain and BuildList; 20 steps fill it.
 		/// </summary>
 		public System.Windows.Forms.ProgressBar pbBar;
-		private System.ComponentModel.Container components = null;
 
 		public frmDialog()
 		{
 			InitializeComponent();
-		}
-
-		protected override void Dispose( bool disposing )
-		{
-			if( disposing )
-			{
-				if (components != null)
-				{
-					components.Dispose();
-				}
-			}
-			base.Dispose( disposing );
 		}
 
 		#region Windows Form Designer generated code

@@ -19,25 +19,12 @@ namespace FolderSizeCalc
 		private System.Windows.Forms.Label lblMessage;
 		private System.Windows.Forms.Button cmdActivate;
 		private System.Windows.Forms.Button cmdCancel;
-		private System.ComponentModel.Container components = null;
 
 		/// <param name="canCancel">Whether the user may close the form without registering</param>
 		public frmLicence(bool canCancel)
 		{
 			InitializeComponent();
 			this.cmdCancel.Enabled = canCancel;
-		}
-
-		protected override void Dispose( bool disposing )
-		{
-			if( disposing )
-			{
-				if (components != null)
-				{
-					components.Dispose();
-				}
-			}
-			base.Dispose( disposing );
 		}
 
 		#region Windows Form Designer generated code

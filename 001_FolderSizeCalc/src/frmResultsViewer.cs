@@ -11,23 +11,10 @@ namespace FolderSizeCalc
 	{
 		private System.Windows.Forms.DataGridView dgResults;
 		private System.Windows.Forms.DataGridView dgErrors;
-		private System.ComponentModel.Container components = null;
 
 		public frmResultsViewer()
 		{
 			InitializeComponent();
-		}
-
-		protected override void Dispose( bool disposing )
-		{
-			if( disposing )
-			{
-				if (components != null)
-				{
-					components.Dispose();
-				}
-			}
-			base.Dispose( disposing );
 		}
 
 		#region Windows Form Designer generated code

@@ -7,7 +7,7 @@ public class Explorer
 {
     public static void Main(string[] args)
     {
-        string folder = args.Length > 0 ? args[0] : Environment.CurrentDirectory;
+        string folder = args.Length > 0 ? string.Join(" ", args) : Environment.CurrentDirectory;
         Console.WriteLine(folder);
         foreach (string entry in Directory.GetFileSystemEntries(folder))
         {
