@@ -15,7 +15,7 @@ namespace FolderSizeCalc.Tests
 
         public StandIn(string exe)
         {
-            ProcessStartInfo start = new ProcessStartInfo("mono", exe) { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = Folder };
+            System.Diagnostics.ProcessStartInfo start = new System.Diagnostics.ProcessStartInfo("mono", exe) { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = Folder };
             process = Process.Start(start);
             Assert.Contains("listening", process.StandardOutput.ReadLine());
         }
