@@ -27,6 +27,7 @@ namespace FolderSizeCalc
 			// dgResults
 			// 
 			this.dgResults.AllowUserToAddRows = false;
+			this.dgResults.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.Fill;
 			this.dgResults.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.dgResults.Name = "dgResults";
 			this.dgResults.ReadOnly = true;
@@ -35,6 +36,7 @@ namespace FolderSizeCalc
 			// dgErrors
 			// 
 			this.dgErrors.AllowUserToAddRows = false;
+			this.dgErrors.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.Fill;
 			this.dgErrors.Dock = System.Windows.Forms.DockStyle.Bottom;
 			this.dgErrors.Name = "dgErrors";
 			this.dgErrors.ReadOnly = true;
