@@ -107,8 +107,8 @@ namespace FSCPortal
         {
             string key = request == null ? null : request.key;
             byte[] bytes = null;
-            if (!string.IsNullOrEmpty(key) && key.IndexOf('/') < 0 && key.IndexOf('\\') < 0
-                && !key.Contains("..") && key.IndexOfAny(Path.GetInvalidFileNameChars()) < 0)
+            if (!string.IsNullOrEmpty(key) && key.IndexOf('\\') < 0 && !key.Contains("..")
+                && key.IndexOfAny(Path.GetInvalidFileNameChars()) < 0)
             {
                 string path = Path.Combine(UpdatesFolder, key);
                 if (File.Exists(path)) bytes = File.ReadAllBytes(path);

@@ -193,20 +193,14 @@ namespace FSCSqlServer
                                   Done(0xFE, DoneError, 0xE0, 0));
 
                 var byName = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-                var byPosition = new List<object>();
                 while (r.BaseStream.Position < msg.Length && msg[r.BaseStream.Position] != 0x80
                        && msg[r.BaseStream.Position] != 0xFF)   // stop at a batch separator
                 {
                     string name = Encoding.Unicode.GetString(r.ReadBytes(r.ReadByte() * 2));
                     r.ReadByte();                              // status flags
-                    object value = ReadValue(r);
-                    byName[name.TrimStart('@')] = value;
-                    byPosition.Add(value);
+                    byName[name.TrimStart('@')] = ReadValue(r);
                 }
-                object caller = Param(byName, byPosition, "caller", 0);
-                object message = Param(byName, byPosition, "message", 1);
-                object import = Param(byName, byPosition, "import", 2);
-                string line = Clean(caller) + "\t" + Clean(message) + "\t" + Clean(import);
+                string line = Clean(byName, "caller") + "\t" + Clean(byName, "message") + "\t" + Clean(byName, "import");
                 lock (storeLock) File.AppendAllText(storePath, line + Environment.NewLine, new UTF8Encoding(false));
 
                 var t = new Tokens();
@@ -220,15 +214,11 @@ namespace FSCSqlServer
             }
         }
 
-        static object Param(Dictionary<string, object> byName, List<object> byPosition, string name, int position)
+        // The named parameter's value, with tabs and line breaks made spaces; "" when it was not sent.
+        static string Clean(Dictionary<string, object> parameters, string name)
         {
-            object v;
-            if (byName.TryGetValue(name, out v)) return v;
-            return position < byPosition.Count ? byPosition[position] : null;
-        }
-
-        static string Clean(object value)
-        {
+            object value;
+            parameters.TryGetValue(name, out value);
             return value == null ? "" : Convert.ToString(value).Replace('\t', ' ').Replace('\r', ' ').Replace('\n', ' ');
         }
 
