@@ -35,12 +35,12 @@ namespace FolderSizeCalc.info.web.services.admin
 
 		public string CheckAdminLogin(NetworkCredential cred, string hash)
 		{
-			return Channel.CheckAdminLogin(cred, hash);
+			return WebServiceCall.Run(() => Channel.CheckAdminLogin(cred, hash));
 		}
 
 		public byte[] GetData(int flag, string filter, string value, bool isSet, string hash)
 		{
-			return Channel.GetData(flag, filter, value, isSet, hash);
+			return WebServiceCall.Run(() => Channel.GetData(flag, filter, value, isSet, hash));
 		}
 	}
 }

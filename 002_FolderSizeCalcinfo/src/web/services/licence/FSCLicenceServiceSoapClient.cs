@@ -20,7 +20,7 @@ namespace FolderSizeCalc.info.web.services.licence
 
 		CountTrialUserInstallsResponse FSCLicenceServiceSoap.CountTrialUserInstalls(CountTrialUserInstallsRequest request)
 		{
-			return Channel.CountTrialUserInstalls(request);
+			return WebServiceCall.Run(() => Channel.CountTrialUserInstalls(request));
 		}
 
 		public void CountTrialUserInstalls(string version, string hash)
@@ -30,7 +30,7 @@ namespace FolderSizeCalc.info.web.services.licence
 
 		ActivateUserResponse FSCLicenceServiceSoap.ActivateUser(ActivateUserRequest request)
 		{
-			return Channel.ActivateUser(request);
+			return WebServiceCall.Run(() => Channel.ActivateUser(request));
 		}
 
 		public byte[] ActivateUser(ArrayOfString userInfo)
@@ -40,12 +40,12 @@ namespace FolderSizeCalc.info.web.services.licence
 
 		UninstallFSCUserResponse FSCLicenceServiceSoap.UninstallFSCUser(UninstallFSCUserRequest request)
 		{
-			return Channel.UninstallFSCUser(request);
+			return WebServiceCall.Run(() => Channel.UninstallFSCUser(request));
 		}
 
 		public DateTime ServerTime()
 		{
-			return Channel.ServerTime();
+			return WebServiceCall.Run(() => Channel.ServerTime());
 		}
 	}
 }

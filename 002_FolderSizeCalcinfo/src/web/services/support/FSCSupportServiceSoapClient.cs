@@ -20,7 +20,7 @@ namespace FolderSizeCalc.info.web.services.support
 
 		SendErrorReportResponse FSCSupportServiceSoap.SendErrorReport(SendErrorReportRequest request)
 		{
-			return Channel.SendErrorReport(request);
+			return WebServiceCall.Run(() => Channel.SendErrorReport(request));
 		}
 
 		public bool SendErrorReport(ArrayOfString errorInfo)
@@ -30,7 +30,7 @@ namespace FolderSizeCalc.info.web.services.support
 
 		CheckForUpdatesResponse FSCSupportServiceSoap.CheckForUpdates(CheckForUpdatesRequest request)
 		{
-			return Channel.CheckForUpdates(request);
+			return WebServiceCall.Run(() => Channel.CheckForUpdates(request));
 		}
 
 		public string CheckForUpdates(string version)
@@ -40,7 +40,7 @@ namespace FolderSizeCalc.info.web.services.support
 
 		ReturnFileResponse FSCSupportServiceSoap.ReturnFile(ReturnFileRequest request)
 		{
-			return Channel.ReturnFile(request);
+			return WebServiceCall.Run(() => Channel.ReturnFile(request));
 		}
 
 		public byte[] ReturnFile(string key)
