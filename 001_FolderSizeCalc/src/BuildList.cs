@@ -248,10 +248,10 @@ namespace FolderSizeCalc
                 foreach (GDT.ExcludeListRow r in GlobalDataTables.ExcludeList.Rows)
                 {
                     WriteLog("IsNotInExclusionList", "Checking : " + r[0].ToString());
-                    // Substring match, not equality: a folder counts as excluded when its full
-                    // path contains any listed path anywhere, so all subfolders of an excluded
-                    // folder match as well.
-                    if (d.FullName.IndexOf(r[0].ToString()) >= 0)
+                    // A folder counts as excluded when its full path contains a listed path as
+                    // whole folder names, so all subfolders of an excluded folder match as well,
+                    // but a sibling whose name only begins with the same text does not.
+                    if ((d.FullName + Path.DirectorySeparatorChar).IndexOf(r[0].ToString() + Path.DirectorySeparatorChar) >= 0)
                     {
                         return false;
                     }

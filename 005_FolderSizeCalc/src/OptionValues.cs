@@ -567,7 +567,7 @@ namespace FolderSizeCalc
                             // switch belongs to a known family; the full spelling and any value
                             // after the colon are checked further down, so a prefix match here
                             // sets no option.
-                            string switcharg = arg.Substring(0, 4);
+                            string switcharg = arg.Length < 4 ? arg : arg.Substring(0, 4);
 
                             switcharg = switcharg.ToUpper();
 
@@ -584,6 +584,7 @@ namespace FolderSizeCalc
                                 case "/MAX":
                                 case "/LEV":
                                 case "/TOP":
+                                case "/TOG":
                                 case "/COP":
                                 case "/COL":
                                 case "/STA":
@@ -731,7 +732,7 @@ namespace FolderSizeCalc
                                 string copystring = checkCaseArg.Substring(8, checkCaseArg.Length - 8);
 
                                 // This parse has no local catch, so a non-numeric count falls
-                                // through to the outer catch and ends the loop.
+                                // through to the outer catch, which reports it and ends the loop.
                                 OptionValues.copies = Convert.ToInt32(copystring, CultureInfo.CurrentCulture);
 
                                 OptionValues.present.copies = true;
@@ -940,8 +941,9 @@ namespace FolderSizeCalc
                 catch (Exception e_error)
                 {
                     // Any exception thrown during parsing stops the remaining arguments and the
-                    // cross checks. It is logged only in debug mode, and the options set so far
-                    // are kept.
+                    // cross checks, and the argument is reported in error. It is logged only in
+                    // debug mode, and the options set so far are kept.
+                    error = switchToCheck + " has some invalid arguments";
                     if (debugMode)
                     {
                         Log.WriteToLog(ProjectInfo.ProjectLog, switchToCheck, e_error, LogPriority.Info);
@@ -983,46 +985,46 @@ namespace FolderSizeCalc
             //if this character is found, flag it as invalid.
             charcheck = filename.IndexOf("\"");
 
-            if (charcheck > 0)
+            if (charcheck >= 0)
             {
                 validPath = false;
             }
 
             charcheck = filename.IndexOf("?");
 
-            if (charcheck > 0)
+            if (charcheck >= 0)
             {
                 validPath = false;
             }
 
             charcheck = filename.IndexOf("|");
 
-            if (charcheck > 0)
+            if (charcheck >= 0)
             {
                 validPath = false;
             }
 
             charcheck = filename.IndexOf("/");
 
-            if (charcheck > 0)
+            if (charcheck >= 0)
             {
                 validPath = false;
             }
 
             charcheck = filename.IndexOf("<");
-            if (charcheck > 0)
+            if (charcheck >= 0)
             {
                 validPath = false;
             }
 
             charcheck = filename.IndexOf(">");
-            if (charcheck > 0)
+            if (charcheck >= 0)
             {
                 validPath = false;
             }
 
             charcheck = filename.IndexOf("*");
-            if (charcheck > 0)
+            if (charcheck >= 0)
             {
                 validPath = false;
             }

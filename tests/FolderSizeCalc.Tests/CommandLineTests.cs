@@ -100,7 +100,7 @@ namespace FolderSizeCalc.Tests
         [Fact]
         public void UnreadableFolderAndItsSubtreeAreLeftOutOfListAndSizes()
         {
-            string root = MakeTree("FSCLOCKED", "top.bin", 100, @"OPEN\o.bin", 2000, @"OPEN\SUB\s.bin", 30, @"LOCKED\l.bin", 5000, @"LOCKED\INNER\i.bin", 7);
+            string root = MakeTree("FSCLOCKED", "top.bin", 100, @"OPEN\o.bin", 2000, @"OPEN\SUB\s.bin", 30, @"LOCKED\l.bin", 5000, @"LOCKED\INNER\i.bin", 7, @"LOCKEDNOT\n.bin", 400);
             Run("chmod", "000 " + Path.Combine(root, "LOCKED"));
             try
             {
@@ -109,8 +109,9 @@ namespace FolderSizeCalc.Tests
             finally { Run("chmod", "755 " + Path.Combine(root, "LOCKED")); }
 
             Dictionary<string, double> results = Results();
-            Assert.Equal(new[] { "FSCLOCKED", "OPEN", "SUB" }, results.Keys.OrderBy(k => k));
-            Assert.Equal(2130, results["FSCLOCKED"]);
+            Assert.Equal(new[] { "FSCLOCKED", "LOCKEDNOT", "OPEN", "SUB" }, results.Keys.OrderBy(k => k));
+            Assert.Equal(2530, results["FSCLOCKED"]);
+            Assert.Equal(400, results["LOCKEDNOT"]);
             Assert.Equal(2030, results["OPEN"]);
             Assert.Equal(30, results["SUB"]);
         }
@@ -147,6 +148,9 @@ namespace FolderSizeCalc.Tests
         [Fact]
         public void HelpAndEveryErrorShowTheHelpText()
         {
+            MakeTree("FSCSWITCHES", "f.bin", 1);
+            Assert.DoesNotContain("Error", RunOnCommandLine("/tofile", "/location:FSCSWITCHES", "/togui"));
+
             string help = RunOnCommandLine("/?");
             Assert.Contains("Showing help...", help);
             Assert.Contains("/tofile\t\t\tREQUIRED: Output report to file", help);
@@ -154,6 +158,9 @@ namespace FolderSizeCalc.Tests
             Assert.Contains("Error : Switch unrecognized, please use valid switches", RunOnCommandLine("/bogus"));
             Assert.Contains("Error : To export to file, a drive or folder must be selected.", RunOnCommandLine("/tofile"));
             Assert.Contains("Error : The folder to search must exist.", RunOnCommandLine("/tofile", "/location:NOSUCHFOLDER"));
+            Assert.Contains("Error : /copies:many has some invalid arguments", RunOnCommandLine("/tofile", "/location:FSCSWITCHES", "/copies:many"));
+            MakeTree("*FSCSWITCHES", "f.bin", 1);
+            Assert.Contains("Error : To export to file, a drive or folder must be selected.", RunOnCommandLine("/tofile", "/location:*FSCSWITCHES"));
             Assert.Empty(BuildList.GlobalDataTables.ResultTable.Rows);
         }
     }
