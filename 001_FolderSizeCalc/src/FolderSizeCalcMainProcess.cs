@@ -299,8 +299,9 @@ namespace FolderSizeCalc
             }
             catch (Exception e)
             {
-				// Failures are only logged here. The caller still goes on to export or print.
+				// Failures are logged here and passed on, so the caller neither exports nor prints.
 				info.Log.WriteToLog(ProjectInfo.ProjectLog, "PrepareReportContent", e, LogPriority.error);
+				throw;
             }
         }
 

@@ -859,6 +859,8 @@ namespace FolderSizeCalc
                     Log.WriteToLog(ProjectInfo.ProjectLog, "frmMain_Closing",
                                    DateTime.Now + " : Application Exit ***###############", LogPriority.Normal);
                 }
+                // Exit raises Closing again; the exit is confirmed, so it is not asked twice.
+                Closing -= frmMain_Closing;
                 Application.Exit();
             }
             else
@@ -1098,10 +1100,12 @@ namespace FolderSizeCalc
                             frmWaitforDownload.Hide();
                             if (bFile != null)
                             {
-                                FileStream writeStream = File.Create(tmpFileName);
-                                writeStream.Write(bFile, 0, bFile.Length);
-                                writeStream.Flush();
-                                writeStream.Close();
+                                using (FileStream writeStream = File.Create(tmpFileName))
+                                {
+                                    writeStream.Write(bFile, 0, bFile.Length);
+                                    writeStream.Flush();
+                                    writeStream.Close();
+                                }
                                 MessageBox.Show("Your update has completed downloading.", "Download Complete");
                             }
                             else
