@@ -91,30 +91,32 @@ namespace FolderSizeCalc.info
             // The path is plain concatenation, so LogFolder must end with a path separator. For
             // example, "C:\Logs\" + "DEBUG" + ".txt" gives C:\Logs\DEBUG.txt. There is one
             // appended file per priority.
-            StreamWriter sw = new StreamWriter(logFolder + log + ".txt", true);
-
-            sw.WriteLine(DateTime.Now + "    " + import.ToString() + "    " + message1 + "    " + message2);
-            sw.Flush();
-            sw.Close();
+            using (StreamWriter sw = new StreamWriter(logFolder + log + ".txt", true))
+            {
+                sw.WriteLine(DateTime.Now + "    " + import.ToString() + "    " + message1 + "    " + message2);
+                sw.Flush();
+                sw.Close();
+            }
             return;
         }
         private static void WriteLogToFile(string message1, Exception x, LogPriority import)
         {
             CheckLogDriectoryExists();
             string log = import.ToString();
-            StreamWriter sw = new StreamWriter(logFolder + log + ".txt", true);
-
-            sw.WriteLine(DateTime.Now + "    " + import.ToString() + "    " + message1 + "    " + x.Message.ToString());
-            // The stack trace is added only for DEBUG entries while ProjectInfo.testing is set.
-            // Otherwise just the exception message is kept.
-            if ((ProjectInfo.testing) && (import == LogPriority.DEBUG))
+            using (StreamWriter sw = new StreamWriter(logFolder + log + ".txt", true))
             {
-                sw.WriteLine(DateTime.Now + "    " + import.ToString() + "    " + message1 + "    " + x.StackTrace.ToString());
+                sw.WriteLine(DateTime.Now + "    " + import.ToString() + "    " + message1 + "    " + x.Message.ToString());
+                // The stack trace is added only for DEBUG entries while ProjectInfo.testing is set.
+                // Otherwise just the exception message is kept.
+                if ((ProjectInfo.testing) && (import == LogPriority.DEBUG))
+                {
+                    sw.WriteLine(DateTime.Now + "    " + import.ToString() + "    " + message1 + "    " + x.StackTrace.ToString());
+                }
+
+
+                sw.Flush();
+                sw.Close();
             }
-
-
-            sw.Flush();
-            sw.Close();
             return;
         }
         private static void WriteLogToDatabase(string caller, string message, LogPriority import)
@@ -168,9 +170,10 @@ namespace FolderSizeCalc.info
                 errorQueries.Add(s);
             }
 
-            FSCSupportServiceSoapClient callingSupports = new FSCSupportServiceSoapClient();
-
-            return callingSupports.SendErrorReport(errorQueries);
+            using (FSCSupportServiceSoapClient callingSupports = new FSCSupportServiceSoapClient())
+            {
+                return callingSupports.SendErrorReport(errorQueries);
+            }
         }
     }
 }

@@ -102,6 +102,10 @@ namespace FolderSizeCalc.info.data.classes
             {
                 Log.WriteToLog(LogType.File, "SiteLogInsert", err, LogPriority.High);
             }
+            finally
+            {
+                sqlConn.Close();
+            }
         }
 
 
