@@ -36,11 +36,13 @@ namespace FolderSizeCalc.web.calls
         private static string checkAdminLoginWebCall(FolderSizeCalc.info.web.services.admin.NetworkCredential cred)
         {
             //setup service and call method
-            FolderSizeCalc.info.web.services.admin.FSCAdminServiceSoapClient client = new info.web.services.admin.FSCAdminServiceSoapClient();
             // Every admin call sends the same AdminLogin hash, encrypted with StringEncryption, as
             // its last argument, so changing that hash or its encryption affects login and all the
             // GetData fetches together.
-            return client.CheckAdminLogin(cred, StringEncryption.Encrypt(ProjectInfo.Hash(WebServiceHashEnum.AdminLogin)));
+            using (FolderSizeCalc.info.web.services.admin.FSCAdminServiceSoapClient client = new info.web.services.admin.FSCAdminServiceSoapClient())
+            {
+                return client.CheckAdminLogin(cred, StringEncryption.Encrypt(ProjectInfo.Hash(WebServiceHashEnum.AdminLogin)));
+            }
         }
 
 
@@ -71,11 +73,13 @@ namespace FolderSizeCalc.web.calls
         private static byte[] getLogsWebCall(string filter)
         {
             //setup webservice and call method
-            FolderSizeCalc.info.web.services.admin.FSCAdminServiceSoapClient client = new info.web.services.admin.FSCAdminServiceSoapClient();
             // GetData's first argument picks what comes back: 0 reports, 1 users, 2 licences, 3
             // logs, 4 settings. These numbers must match the server; the third and fourth
             // arguments are always "" and false in this class.
-            return client.GetData(3, filter, "", false, StringEncryption.Encrypt(ProjectInfo.Hash(WebServiceHashEnum.AdminLogin)));
+            using (FolderSizeCalc.info.web.services.admin.FSCAdminServiceSoapClient client = new info.web.services.admin.FSCAdminServiceSoapClient())
+            {
+                return client.GetData(3, filter, "", false, StringEncryption.Encrypt(ProjectInfo.Hash(WebServiceHashEnum.AdminLogin)));
+            }
         }
 
 
@@ -101,9 +105,11 @@ namespace FolderSizeCalc.web.calls
         private static byte[] getReportsWebCall(string filter)
         {
             //setup webservice and call method Note GetData is the flag for weather returning reports, users, or licences
-            FolderSizeCalc.info.web.services.admin.FSCAdminServiceSoapClient client = new info.web.services.admin.FSCAdminServiceSoapClient();
             // Flag 0 selects error reports; the filter is passed through unchanged.
-            return client.GetData(0, filter, "", false, StringEncryption.Encrypt(ProjectInfo.Hash(WebServiceHashEnum.AdminLogin)));
+            using (FolderSizeCalc.info.web.services.admin.FSCAdminServiceSoapClient client = new info.web.services.admin.FSCAdminServiceSoapClient())
+            {
+                return client.GetData(0, filter, "", false, StringEncryption.Encrypt(ProjectInfo.Hash(WebServiceHashEnum.AdminLogin)));
+            }
         }
 
 
@@ -137,9 +143,11 @@ namespace FolderSizeCalc.web.calls
         private static byte[] getLicencesWebCall(string filter)
         {
             //setup webservice and call method
-            FolderSizeCalc.info.web.services.admin.FSCAdminServiceSoapClient client = new info.web.services.admin.FSCAdminServiceSoapClient();
             // Flag 2 selects licences.
-            return client.GetData(2, filter, "", false, StringEncryption.Encrypt(ProjectInfo.Hash(WebServiceHashEnum.AdminLogin)));
+            using (FolderSizeCalc.info.web.services.admin.FSCAdminServiceSoapClient client = new info.web.services.admin.FSCAdminServiceSoapClient())
+            {
+                return client.GetData(2, filter, "", false, StringEncryption.Encrypt(ProjectInfo.Hash(WebServiceHashEnum.AdminLogin)));
+            }
         }
 
 
@@ -173,10 +181,12 @@ namespace FolderSizeCalc.web.calls
         private static byte[] getUsersWebCall()
         {
             //setup webservice and call method
-            FolderSizeCalc.info.web.services.admin.FSCAdminServiceSoapClient client = new info.web.services.admin.FSCAdminServiceSoapClient();
             // Flag 1 selects users; no filter is offered, so an empty string is sent and all users
             // are requested.
-            return client.GetData(1, "", "", false, StringEncryption.Encrypt(ProjectInfo.Hash(WebServiceHashEnum.AdminLogin)));
+            using (FolderSizeCalc.info.web.services.admin.FSCAdminServiceSoapClient client = new info.web.services.admin.FSCAdminServiceSoapClient())
+            {
+                return client.GetData(1, "", "", false, StringEncryption.Encrypt(ProjectInfo.Hash(WebServiceHashEnum.AdminLogin)));
+            }
         }
 
 
@@ -209,9 +219,11 @@ namespace FolderSizeCalc.web.calls
         {
 
             //setup webservice and call method
-            FolderSizeCalc.info.web.services.admin.FSCAdminServiceSoapClient client = new info.web.services.admin.FSCAdminServiceSoapClient();
             // Flag 4 selects settings, again with an empty filter.
-            return client.GetData(4, "", "", false, StringEncryption.Encrypt(ProjectInfo.Hash(WebServiceHashEnum.AdminLogin)));
+            using (FolderSizeCalc.info.web.services.admin.FSCAdminServiceSoapClient client = new info.web.services.admin.FSCAdminServiceSoapClient())
+            {
+                return client.GetData(4, "", "", false, StringEncryption.Encrypt(ProjectInfo.Hash(WebServiceHashEnum.AdminLogin)));
+            }
         }
 
 

@@ -46,10 +46,12 @@ namespace FolderSizeCalc.web.calls
         {
             //create an instance of the web service
             //call check for updates web method
-            info.web.services.support.FSCSupportServiceSoapClient client = new info.web.services.support.FSCSupportServiceSoapClient();
             // Only the version is sent; this call carries no hash argument, unlike the licence and
             // admin calls.
-            return client.CheckForUpdates(version);
+            using (info.web.services.support.FSCSupportServiceSoapClient client = new info.web.services.support.FSCSupportServiceSoapClient())
+            {
+                return client.CheckForUpdates(version);
+            }
         }
 
         /// <summary>
@@ -81,10 +83,12 @@ namespace FolderSizeCalc.web.calls
         {
             //create an instance of the web service
             //call return file web method
-            info.web.services.support.FSCSupportServiceSoapClient client = new info.web.services.support.FSCSupportServiceSoapClient();
             // The session key is passed through unchanged. A null result from the server is
             // returned as null, not turned into the exception above.
-            return client.ReturnFile(sessionKey);
+            using (info.web.services.support.FSCSupportServiceSoapClient client = new info.web.services.support.FSCSupportServiceSoapClient())
+            {
+                return client.ReturnFile(sessionKey);
+            }
         }
 
         /// <summary>
@@ -124,11 +128,13 @@ namespace FolderSizeCalc.web.calls
             // Entries are copied in array order. A null errorInfo throws in the foreach, and that
             // is caught and logged by ReportError.
             info.web.services.support.ArrayOfString errorReportInfo = new info.web.services.support.ArrayOfString();
-            info.web.services.support.FSCSupportServiceSoapClient client = new info.web.services.support.FSCSupportServiceSoapClient();
-            //put info into sendable format
-            foreach (string line in errorInfo) { errorReportInfo.Add(line); }
-            //send it
-            return client.SendErrorReport(errorReportInfo);
+            using (info.web.services.support.FSCSupportServiceSoapClient client = new info.web.services.support.FSCSupportServiceSoapClient())
+            {
+                //put info into sendable format
+                foreach (string line in errorInfo) { errorReportInfo.Add(line); }
+                //send it
+                return client.SendErrorReport(errorReportInfo);
+            }
 
         }
     }
