@@ -1,14 +1,12 @@
 namespace FolderSizeCalc.info
 {
     /// <summary>
-    /// Where log entries go. File and FileLog, Database and DatabaseLog are the same places.
+    /// Where log entries go.
     /// </summary>
     public enum LogType
     {
         File,
-        Database,
-        FileLog = File,
-        DatabaseLog = Database
+        Database
     }
 
     /// <summary>
@@ -17,7 +15,7 @@ namespace FolderSizeCalc.info
     public enum LogPriority
     {
         NONE,
-        DEBUG,
+        debug,
         Info,
         Normal,
         Warning,
@@ -26,9 +24,7 @@ namespace FolderSizeCalc.info
         Critical,
         Error,
         Exception,
-        Fatal,
-        debug = DEBUG,
-        error = Error
+        Fatal
     }
 
     /// <summary>

@@ -42,10 +42,10 @@ namespace FolderSizeCalc.info
             {
                 switch (logType)
                 {
-                    case LogType.FileLog:
+                    case LogType.File:
                         WriteLogToFile(callingFunction, message, import);
                         break;
-                    case LogType.DatabaseLog:
+                    case LogType.Database:
                         WriteLogToDatabase(callingFunction, message, import);
                         break;
                     default:
@@ -55,11 +55,11 @@ namespace FolderSizeCalc.info
             return;
         }
         /// <summary>
-        /// Writes the message at DEBUG priority.
+        /// Writes the message at debug priority.
         /// </summary>
         public static void WriteToLog(LogType logType, String callingFunction, String message)
         {
-            WriteToLog(logType, callingFunction, message, LogPriority.DEBUG);
+            WriteToLog(logType, callingFunction, message, LogPriority.debug);
         }
         public static void WriteToLog(LogType logType, String callingFunction, Exception ex,  LogPriority import)
         {
@@ -68,11 +68,11 @@ namespace FolderSizeCalc.info
 
                 switch (logType)
                 {
-                    case LogType.FileLog:
+                    case LogType.File:
                         WriteLogToFile(callingFunction, ex, import);
                         break;
 
-                    case LogType.DatabaseLog:
+                    case LogType.Database:
                         WriteLogToDatabase(callingFunction, ex,  import);
                         break;
 
@@ -89,7 +89,7 @@ namespace FolderSizeCalc.info
             CheckLogDriectoryExists();
             string log = import.ToString();
             // The path is plain concatenation, so LogFolder must end with a path separator. For
-            // example, "C:\Logs\" + "DEBUG" + ".txt" gives C:\Logs\DEBUG.txt. There is one
+            // example, "C:\Logs\" + "Warning" + ".txt" gives C:\Logs\Warning.txt. There is one
             // appended file per priority.
             using (StreamWriter sw = new StreamWriter(logFolder + log + ".txt", true))
             {
@@ -106,9 +106,9 @@ namespace FolderSizeCalc.info
             using (StreamWriter sw = new StreamWriter(logFolder + log + ".txt", true))
             {
                 sw.WriteLine(DateTime.Now + "    " + import.ToString() + "    " + message1 + "    " + x.Message.ToString());
-                // The stack trace is added only for DEBUG entries while ProjectInfo.testing is set.
+                // The stack trace is added only for debug entries while ProjectInfo.testing is set.
                 // Otherwise just the exception message is kept.
-                if ((ProjectInfo.testing) && (import == LogPriority.DEBUG))
+                if ((ProjectInfo.testing) && (import == LogPriority.debug))
                 {
                     sw.WriteLine(DateTime.Now + "    " + import.ToString() + "    " + message1 + "    " + x.StackTrace.ToString());
                 }
@@ -144,7 +144,7 @@ namespace FolderSizeCalc.info
         }
         /// <summary>
         /// Any exception from the web call, including a null errorInfo in the loop below, is logged
-        /// at DEBUG and turned into a false result.
+        /// at debug and turned into a false result.
         /// </summary>
         public static bool ReportError(String[] errorInfo)
         {
@@ -156,7 +156,7 @@ namespace FolderSizeCalc.info
 
             catch (System.Exception ex)
             {
-                Log.WriteToLog(ProjectInfo.ProjectLog, "ReportError", ex, LogPriority.DEBUG);
+                Log.WriteToLog(ProjectInfo.ProjectLog, "ReportError", ex, LogPriority.debug);
                 success = false;
             }
 

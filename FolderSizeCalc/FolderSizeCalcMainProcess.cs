@@ -164,7 +164,7 @@ namespace FolderSizeCalc
             catch (Exception e)
             {
 
-				info.Log.WriteToLog(ProjectInfo.ProjectLog, "RunOnCommandLine", e, LogPriority.error);
+				info.Log.WriteToLog(ProjectInfo.ProjectLog, "RunOnCommandLine", e, LogPriority.Error);
                 Console.WriteLine(e.Message);
             }
 		}
@@ -300,7 +300,7 @@ namespace FolderSizeCalc
             catch (Exception e)
             {
 				// Failures are logged here and passed on, so the caller neither exports nor prints.
-				info.Log.WriteToLog(ProjectInfo.ProjectLog, "PrepareReportContent", e, LogPriority.error);
+				info.Log.WriteToLog(ProjectInfo.ProjectLog, "PrepareReportContent", e, LogPriority.Error);
 				throw;
             }
         }

@@ -478,13 +478,13 @@ namespace FolderSizeCalc
             togui = false;
             switch (optionSelected)
             {
-                case OutputEnum.tofile:
+                case OutputEnum.File:
                     tofile = true;
                     break;
-                case OutputEnum.toprinter:
+                case OutputEnum.Print:
                     toprinter = true;
                     break;
-                case OutputEnum.togui:
+                case OutputEnum.Grid:
                     togui = true;
                     break;
                 default:

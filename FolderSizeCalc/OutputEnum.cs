@@ -1,16 +1,12 @@
 namespace FolderSizeCalc
 {
     /// <summary>
-    /// Where the results go. Grid, File and Print are the window's names for togui, tofile and
-    /// toprinter.
+    /// Where the results go: the grid (togui), a file (tofile) or the printer (toprinter).
     /// </summary>
     public enum OutputEnum
     {
-        togui,
-        tofile,
-        toprinter,
-        Grid = togui,
-        File = tofile,
-        Print = toprinter
+        Grid,
+        File,
+        Print
     }
 }

@@ -12,7 +12,7 @@ namespace FolderSizeCalc.Tests
         public void WritesEachPriorityToItsOwnFileAndDropsNone()
         {
             string marker = Guid.NewGuid().ToString();
-            Assert.Equal(LogType.FileLog, ProjectInfo.ProjectLog);
+            Assert.Equal(LogType.File, ProjectInfo.ProjectLog);
 
             Log.WriteToLog(ProjectInfo.ProjectLog, "LogTests", marker, LogPriority.Warning);
             Log.WriteToLog(ProjectInfo.ProjectLog, "LogTests", new Exception(marker + "x"), LogPriority.Critical);
@@ -33,7 +33,7 @@ namespace FolderSizeCalc.Tests
             }
             Assert.Contains("LogTests\t" + marker + "\t" + (int)LogPriority.High, File.ReadAllLines(Path.Combine(StandIn.Folder, "FSC_SiteLog.txt")));
 
-            Log.WriteToLog(LogType.DatabaseLog, "LogTests", marker + "lost", LogPriority.High);
+            Log.WriteToLog(LogType.Database, "LogTests", marker + "lost", LogPriority.High);
             Assert.Contains(File.ReadAllLines(Log.LogFolder + "High.txt"), l => l.Contains("    High    SiteLogInsert    "));
         }
     }
