@@ -24,7 +24,7 @@ namespace FolderSizeCalc.info
         {
             get { return logFolder; }
         }
-        private static void CheckLogDriectoryExists()
+        private static void CheckLogDirectoryExists()
         {
             DirectoryInfo logDirectory = new DirectoryInfo(logFolder);
             if (!logDirectory.Exists)
@@ -34,19 +34,19 @@ namespace FolderSizeCalc.info
 
         }
 
-        public static void WriteToLog(LogType logType, String callingFunction, String message, LogPriority import)
+        public static void WriteToLog(LogType logType, String callingFunction, String message, LogPriority importance)
         {
             // Messages at priority NONE are dropped, and a LogType outside the two cases is
             // silently ignored.
-            if (import != LogPriority.NONE)
+            if (importance != LogPriority.NONE)
             {
                 switch (logType)
                 {
                     case LogType.File:
-                        WriteLogToFile(callingFunction, message, import);
+                        WriteLogToFile(callingFunction, message, importance);
                         break;
                     case LogType.Database:
-                        WriteLogToDatabase(callingFunction, message, import);
+                        WriteLogToDatabase(callingFunction, message, importance);
                         break;
                     default:
                         break;
@@ -61,19 +61,19 @@ namespace FolderSizeCalc.info
         {
             WriteToLog(logType, callingFunction, message, LogPriority.debug);
         }
-        public static void WriteToLog(LogType logType, String callingFunction, Exception ex,  LogPriority import)
+        public static void WriteToLog(LogType logType, String callingFunction, Exception ex,  LogPriority importance)
         {
-            if (import != LogPriority.NONE)
+            if (importance != LogPriority.NONE)
             {
 
                 switch (logType)
                 {
                     case LogType.File:
-                        WriteLogToFile(callingFunction, ex, import);
+                        WriteLogToFile(callingFunction, ex, importance);
                         break;
 
                     case LogType.Database:
-                        WriteLogToDatabase(callingFunction, ex,  import);
+                        WriteLogToDatabase(callingFunction, ex,  importance);
                         break;
 
                     default:
@@ -82,35 +82,35 @@ namespace FolderSizeCalc.info
             }
             return;
         }
-        private static  void WriteLogToFile(string message1, string message2, LogPriority import)
+        private static  void WriteLogToFile(string callingFunction, string message, LogPriority importance)
         {
             // This runs before every write, so the folder is recreated if it is removed while the
             // program runs.
-            CheckLogDriectoryExists();
-            string log = import.ToString();
+            CheckLogDirectoryExists();
+            string log = importance.ToString();
             // The path is plain concatenation, so LogFolder must end with a path separator. For
             // example, "C:\Logs\" + "Warning" + ".txt" gives C:\Logs\Warning.txt. There is one
             // appended file per priority.
             using (StreamWriter sw = new StreamWriter(logFolder + log + ".txt", true))
             {
-                sw.WriteLine(DateTime.Now + "    " + import.ToString() + "    " + message1 + "    " + message2);
+                sw.WriteLine(DateTime.Now + "    " + importance.ToString() + "    " + callingFunction + "    " + message);
                 sw.Flush();
                 sw.Close();
             }
             return;
         }
-        private static void WriteLogToFile(string message1, Exception x, LogPriority import)
+        private static void WriteLogToFile(string callingFunction, Exception x, LogPriority importance)
         {
-            CheckLogDriectoryExists();
-            string log = import.ToString();
+            CheckLogDirectoryExists();
+            string log = importance.ToString();
             using (StreamWriter sw = new StreamWriter(logFolder + log + ".txt", true))
             {
-                sw.WriteLine(DateTime.Now + "    " + import.ToString() + "    " + message1 + "    " + x.Message.ToString());
+                sw.WriteLine(DateTime.Now + "    " + importance.ToString() + "    " + callingFunction + "    " + x.Message);
                 // The stack trace is added only for debug entries while ProjectInfo.testing is set.
                 // Otherwise just the exception message is kept.
-                if ((ProjectInfo.testing) && (import == LogPriority.debug))
+                if ((ProjectInfo.testing) && (importance == LogPriority.debug))
                 {
-                    sw.WriteLine(DateTime.Now + "    " + import.ToString() + "    " + message1 + "    " + x.StackTrace.ToString());
+                    sw.WriteLine(DateTime.Now + "    " + importance.ToString() + "    " + callingFunction + "    " + x.StackTrace.ToString());
                 }
 
 
@@ -119,26 +119,24 @@ namespace FolderSizeCalc.info
             }
             return;
         }
-        private static void WriteLogToDatabase(string caller, string message, LogPriority import)
+        private static void WriteLogToDatabase(string caller, string message, LogPriority importance)
         {
             SiteLog sl = new SiteLog();
             sl.Caller = caller;
             sl.Message = message;
-            sl.Importance = import;
+            sl.Importance = importance;
             sl.SiteLogInsert();
 
         }
         /// <summary>
         /// Only the exception message is stored, never the stack trace.
         /// </summary>
-        private static void WriteLogToDatabase(string caller, System.Exception x,  LogPriority import)
+        private static void WriteLogToDatabase(string caller, System.Exception x,  LogPriority importance)
         {
             SiteLog sl = new SiteLog();
             sl.Caller = caller;
-            string message = x.Message.ToString();
-
-            sl.Message = message;
-            sl.Importance = import;
+            sl.Message = x.Message;
+            sl.Importance = importance;
             sl.SiteLogInsert();
 
         }
@@ -170,9 +168,9 @@ namespace FolderSizeCalc.info
                 errorQueries.Add(s);
             }
 
-            using (FSCSupportServiceSoapClient callingSupports = new FSCSupportServiceSoapClient())
+            using (FSCSupportServiceSoapClient client = new FSCSupportServiceSoapClient())
             {
-                return callingSupports.SendErrorReport(errorQueries);
+                return client.SendErrorReport(errorQueries);
             }
         }
     }

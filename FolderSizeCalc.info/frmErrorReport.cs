@@ -38,8 +38,8 @@ namespace FolderSizeCalc.info
 		/// </summary>
 		/// <param name="CallingFunction">Calling Function as string, gets passed through to log</param>
 		/// <param name="x">Exception x</param>
-		/// <param name="import">LogPriority</param>
-		public frmErrorReport(string CallingFunction, Exception x, LogPriority import)
+		/// <param name="importance">LogPriority</param>
+		public frmErrorReport(string CallingFunction, Exception x, LogPriority importance)
 		{
 			InitializeComponent();
 
@@ -48,7 +48,7 @@ namespace FolderSizeCalc.info
 			// Throws on a null exception before the dialog exists. With a calling function of
 			// "Scan" and a message of "Denied", the text is "Scan : Denied".
 			this._errorMessage = CallingFunction + " : " + x.Message;
-			this._importance = import;
+			this._importance = importance;
 			this._ex = x;
 
 
@@ -76,7 +76,7 @@ namespace FolderSizeCalc.info
 		#region WinForm Generated Code
 
 		/// <summary>
-		/// Look.....its Microscoft generated.
+		/// Look.....its Microsoft generated.
 		/// </summary>
 		private void InitializeComponent()
 		{
@@ -169,14 +169,13 @@ namespace FolderSizeCalc.info
 		/// </summary>
 		private void cmdSend_Click (object sender, System.EventArgs e)
 		{
-			bool ReportSent;
-			ReportSent = false;
+			bool ReportSent = false;
 			try
 			{
 				// Get some System Stuff.
 				string oSystemInfo = SystemInfo.GetSystemInfo();
 				// Order is system info, version, then error text.
-				string[] msg = new string[] {oSystemInfo, ProjectInfo.Version.ToString(), this._errorMessage};
+				string[] msg = new string[] {oSystemInfo, ProjectInfo.Version, this._errorMessage};
 				lblErrorDetails.Text = "\n\n Sending Error Message.....\n\n Please Wait...";
 				ReportSent = Log.ReportError(msg);
 			}
