@@ -25,14 +25,9 @@ namespace FolderSizeCalc.info
         {
             get
             {
-                // Setting Local Variable(s)
-                string sqlConnection = "";
                 // Stored base64-encoded in appSettings under this key, and read and decoded again
                 // on every access.
-                sqlConnection = DecryptAppSetting("FSCConnectionString_ThermalTake");
-
-                // Returning Function
-                return sqlConnection;
+                return DecodeAppSetting("FSCConnectionString_ThermalTake");
             }
             
         }
@@ -40,12 +35,7 @@ namespace FolderSizeCalc.info
         {
             get
             {
-                // Setting Local Variable(s)
-                string contactinfo = "";
-                contactinfo = DecryptAppSetting("ContactInfo");
-
-                // Returning Function
-                return contactinfo;
+                return DecodeAppSetting("ContactInfo");
             }
 
         }
@@ -59,14 +49,10 @@ namespace FolderSizeCalc.info
         /// "abc". A missing key or text that is not valid base64 throws. Bytes above 127 come out
         /// as '?'.
         /// </summary>
-        private static string DecryptAppSetting(string ConnectionName)
+        private static string DecodeAppSetting(string key)
         {
-            // Setting Local Variable(s)
-            byte[] bytes = Convert.FromBase64String(ConfigurationManager.AppSettings[ConnectionName]);
-            string decrypted = System.Text.Encoding.ASCII.GetString(bytes);
-
-            // Returning Function
-            return decrypted;
+            byte[] bytes = Convert.FromBase64String(ConfigurationManager.AppSettings[key]);
+            return Encoding.ASCII.GetString(bytes);
         }
 
         #endregion Private Functions

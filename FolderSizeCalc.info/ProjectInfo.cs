@@ -146,8 +146,8 @@ namespace FolderSizeCalc.info
             get
             {
                 string PP_ButtonID = "";
-                DateTime d2 = new DateTime(2015, 1, 1);
-                if (DateTime.Now > d2)
+                DateTime cutoff = new DateTime(2015, 1, 1);
+                if (DateTime.Now > cutoff)
                 {
                     PP_ButtonID = "PAYPAL_BUTTON_ID_CURRENT";
                 }

@@ -81,8 +81,7 @@ namespace FolderSizeCalc.info.data.classes
         /// </summary>
         public void SiteLogInsert()
         {
-            SqlConnection sqlConn;
-            sqlConn = new SqlConnection(ConnectionInfo.FSCConnectionString);
+            SqlConnection sqlConn = new SqlConnection(ConnectionInfo.FSCConnectionString);
 
             try
             {
