@@ -15,13 +15,13 @@ namespace FolderSizeCalc
     public class BuildList
     {
         public static ArrayList dirList = new ArrayList(100);
-        private static int build = 0;
+        private static int foldersSinceStep = 0;
         public static GDT GlobalDataTables = new GDT();
         private static bool firstTimeInPermissions = true;
         private static NumberFormatInfo NumFormatInfo;
         private static int levelsCounted = 0;
 
-        private static double percent;
+        private static double foldersPerStep;
         private static frmDialog dialog;
 
         #region Populate List
@@ -37,11 +37,11 @@ namespace FolderSizeCalc
                 dialog = openDialog;
                 levelsCounted = 0;
                 FillList(rootFolder);
-                // Integer division, so percent is whole folders per progress step, e.g. 57 folders
+                // Integer division, so foldersPerStep is whole folders, e.g. 57 folders
                 // gives 2 and fewer than 20 gives 0, which makes every counted folder advance the
                 // bar. It is set only after FillList, so the fill pass steps by the value left
                 // from the last run.
-                percent = dirList.Count / 20;
+                foldersPerStep = dirList.Count / 20;
                 CalculateList(dialog);
             }
             catch (Exception ex)
@@ -70,7 +70,7 @@ namespace FolderSizeCalc
                 Console.WriteLine();
                 // The options must be stored before FillList, which reads OptionValues.levels to
                 // limit the depth.
-                percent = dirList.Count / 20; //have to update number in dirlist in this case
+                foldersPerStep = dirList.Count / 20; //have to update number in dirlist in this case
                 CalculateList();
             }
             catch (Exception ex)
@@ -85,7 +85,7 @@ namespace FolderSizeCalc
             // New tables also empty the exclusion list, so folders excluded in one run are walked
             // again in the next.
             dirList = new ArrayList(100);
-            GlobalDataTables = new FolderSizeCalc.info.data.GDT();
+            GlobalDataTables = new GDT();
         }
         #endregion
 
@@ -100,9 +100,9 @@ namespace FolderSizeCalc
             foreach (DirectoryInfo d in dirList)
             {
                 createRow(d);
-                if (build >= percent)
+                if (foldersSinceStep >= foldersPerStep)
                 {
-                    build = 0;
+                    foldersSinceStep = 0;
                     Console.Write("."); //no dialog so write to console
                 }
             }
@@ -119,9 +119,9 @@ namespace FolderSizeCalc
             foreach (DirectoryInfo d in dirList)
             {
                 createRow(d);
-                if (build >= percent)
+                if (foldersSinceStep >= foldersPerStep)
                 {
-                    build = 0;
+                    foldersSinceStep = 0;
                     if (!OptionValues.unattended)
                     {
                         //Update the progress bar
@@ -147,7 +147,7 @@ namespace FolderSizeCalc
             }
             catch (Exception ex)
             {
-                // The error row raises build, so failures also move the progress count.
+                // The error row raises foldersSinceStep, so failures also move the progress count.
                 createErrorRow(dir, null, ex);
             }
             return directorySize;
@@ -175,8 +175,8 @@ namespace FolderSizeCalc
                             {
                                 foreach (DirectoryInfo i in dirInfo)
                                 {
-                                    build++;
-                                    if (build >= percent)
+                                    foldersSinceStep++;
+                                    if (foldersSinceStep >= foldersPerStep)
                                     {
                                         if (dialog != null)
                                         {
@@ -186,7 +186,7 @@ namespace FolderSizeCalc
                                         {
                                             Console.Write(".");
                                         }
-                                        build = 0;
+                                        foldersSinceStep = 0;
                                     }
                                     FillList(i);
                                 }
@@ -204,7 +204,7 @@ namespace FolderSizeCalc
                         AddToExclusionList(d);
                         // A folder without read permission is neither walked nor added to dirList;
                         // it only enters the exclusion list.
-                        WriteLog("FillList", "Added to exclusion list, No Permission on Folder :" + d.Name.ToString());
+                        WriteLog("FillList", "Added to exclusion list, No Permission on Folder :" + d.Name);
                     }
                 }
             }
@@ -233,7 +233,7 @@ namespace FolderSizeCalc
             if (IsNotInExclusionList(d))
             {
                 DataRow r = GlobalDataTables.ExcludeList.NewExcludeListRow();
-                r[0] = d.FullName.ToString();
+                r[0] = d.FullName;
                 GlobalDataTables.ExcludeList.Rows.Add(r);
                 GlobalDataTables.ExcludeList.AcceptChanges();
             }
@@ -268,19 +268,19 @@ namespace FolderSizeCalc
             DataRow r = GlobalDataTables.ErrorTable.NewRow();
             if (f == null)
             {
-                r[0] = d.Name.ToString();
+                r[0] = d.Name;
             }
             else
             {
-                r[0] = d.Name.ToString() + "\\" + f.Name.ToString();
+                r[0] = d.Name + "\\" + f.Name;
             }
             // The text before the first colon of the exception's ToString is its type name, e.g.
             // "System.UnauthorizedAccessException".
-            string[] temp = e.ToString().Split(Convert.ToChar(":"));
+            string[] temp = e.ToString().Split(':');
             r[1] = temp[0];
-            r[2] = e.Message.ToString();
+            r[2] = e.Message;
             GlobalDataTables.ErrorTable.Rows.Add(r);
-            build++;
+            foldersSinceStep++;
         }
 
 
@@ -310,7 +310,7 @@ namespace FolderSizeCalc
                 bool OK = checkPermissions(d, "createRow");
                 if (OK)
                 {
-                    r[0] = d.Name.ToString();
+                    r[0] = d.Name;
                     // size stays in bytes here; the unit branches convert it, and the min/max
                     // checks below compare against the converted value, so min and max are in the
                     // chosen unit.
@@ -342,7 +342,7 @@ namespace FolderSizeCalc
                         NumFormatInfo.NumberDecimalDigits = 2; //set to two decimals
                         r[1] = Convert.ToDouble(size.ToString("N", NumFormatInfo), NumFormatInfo);
                     }
-                    r[2] = d.FullName.ToString();
+                    r[2] = d.FullName;
                 }
                 else
                 {
@@ -388,7 +388,7 @@ namespace FolderSizeCalc
                 }
 
                 // Counts the folder for progress even when the filters exclude its row.
-                build++;
+                foldersSinceStep++;
             }
             catch (Exception ex)
             {
@@ -402,69 +402,69 @@ namespace FolderSizeCalc
         #region Permissions stuff
         private static bool checkPermissions(System.IO.DirectoryInfo d, string CallFunction)
         {
-            WriteLog("checkPermissions", "Checking Permissions for :" + d.Name.ToString());
-            bool perm = HasPermissionOnDir(d.FullName.ToString());
+            WriteLog("checkPermissions", "Checking Permissions for :" + d.Name);
+            bool perm = HasPermissionOnDir(d.FullName);
             if (perm)
             {
-                WriteLog("checkPermissions", CallFunction + " : Permission granted to " + d.Name.ToString());
+                WriteLog("checkPermissions", CallFunction + " : Permission granted to " + d.Name);
                 return true;
             }
             else
             {
-                WriteLog("checkPermissions", CallFunction + " : Permission Denied to " + d.FullName.ToString());
+                WriteLog("checkPermissions", CallFunction + " : Permission Denied to " + d.FullName);
                 return false;
             }
         }
 
         private static bool HasPermissionOnDir(string path)
         {
-            bool retVal = false;
-            bool retValD = false;
+            bool allowed = false;
+            bool denied = false;
             DirectorySecurity acl = Directory.GetAccessControl(path);
             if (acl == null)
                 return false;
 
             // Both explicit and inherited rules are read, with identities as SIDs so they can be
             // compared as strings with the current user and groups.
-            AuthorizationRuleCollection arc = acl.GetAccessRules(true, true, typeof(SecurityIdentifier));
-            if (arc == null)
+            AuthorizationRuleCollection rules = acl.GetAccessRules(true, true, typeof(SecurityIdentifier));
+            if (rules == null)
                 return false;
 
-            foreach (FileSystemAccessRule rule in arc)
+            foreach (FileSystemAccessRule rule in rules)
             {
-                string SysGUID = WindowsIdentity.GetCurrent().User.ToString();
-                string ruleGUID = rule.IdentityReference.ToString();
-                IdentityReferenceCollection groupGUIDS = WindowsIdentity.GetCurrent().Groups;
+                string userSid = WindowsIdentity.GetCurrent().User.ToString();
+                string ruleSid = rule.IdentityReference.ToString();
+                IdentityReferenceCollection groupSids = WindowsIdentity.GetCurrent().Groups;
                 
                 // The rule applies when the user's SID starts with the rule's SID.
-                if (SysGUID.IndexOf(ruleGUID) == 0)
+                if (userSid.IndexOf(ruleSid) == 0)
                 {
                     // Only rules that include the ReadExtendedAttributes right are counted; any
                     // other rule for this user is skipped.
-                    if (!((int)FileSystemRights.ReadExtendedAttributes == ((int)rule.FileSystemRights & (int)FileSystemRights.ReadExtendedAttributes)))
+                    if (!(FileSystemRights.ReadExtendedAttributes == (rule.FileSystemRights & FileSystemRights.ReadExtendedAttributes)))
                     {
                         continue;
                     }
                     if (rule.AccessControlType == AccessControlType.Allow)
-                        retVal = true;
+                        allowed = true;
                     else if (rule.AccessControlType == AccessControlType.Deny)
-                        retValD = true;
+                        denied = true;
                 }
 
                 // Group SIDs are checked for every rule too; the continue below only skips that
                 // one group.
-                foreach(IdentityReference ir in groupGUIDS)
+                foreach(IdentityReference ir in groupSids)
                 {
-                    if (ir.ToString().IndexOf(ruleGUID) == 0)
+                    if (ir.ToString().IndexOf(ruleSid) == 0)
                     {
-                        if (!((int)FileSystemRights.ReadExtendedAttributes == ((int)rule.FileSystemRights & (int)FileSystemRights.ReadExtendedAttributes)))
+                        if (!(FileSystemRights.ReadExtendedAttributes == (rule.FileSystemRights & FileSystemRights.ReadExtendedAttributes)))
                         {
                             continue;
                         }
                         if (rule.AccessControlType == AccessControlType.Allow)
-                            retVal = true;
+                            allowed = true;
                         else if (rule.AccessControlType == AccessControlType.Deny)
-                            retValD = true;
+                            denied = true;
                     }
 
                 }
@@ -473,12 +473,12 @@ namespace FolderSizeCalc
 
             // A matching deny rule wins over any allow rule; with no matching rule at all the
             // result is false.
-            if (retValD)
+            if (denied)
             {
                 //Deny overrides ALLOW
                 return false;
             }
-            return retVal;
+            return allowed;
         }
 
         private static void WritePermissionsOnDir(string path)
@@ -489,31 +489,31 @@ namespace FolderSizeCalc
                 if (acl == null)
                     return;
 
-                AuthorizationRuleCollection arc = acl.GetAccessRules(true, true, typeof(SecurityIdentifier));
-                if (arc == null)
+                AuthorizationRuleCollection rules = acl.GetAccessRules(true, true, typeof(SecurityIdentifier));
+                if (rules == null)
                     return;
 
-                foreach (FileSystemAccessRule rule in arc)
+                foreach (FileSystemAccessRule rule in rules)
                 {
-                    string SysGUID = WindowsIdentity.GetCurrent().User.ToString();
-                    string ruleGUID = rule.IdentityReference.ToString();
-                    IdentityReferenceCollection groupGUIDS = WindowsIdentity.GetCurrent().Groups;
+                    string userSid = WindowsIdentity.GetCurrent().User.ToString();
+                    string ruleSid = rule.IdentityReference.ToString();
+                    IdentityReferenceCollection groupSids = WindowsIdentity.GetCurrent().Groups;
 
                     if (FolderSizeCalc.OptionValues.debugMode)
                     {
-                        WriteLog("WritePermissionsOnDir", "SysGUID:" + SysGUID);
-                        WriteLog("WritePermissionsOnDir", "ruleGUID:" + ruleGUID);
+                        WriteLog("WritePermissionsOnDir", "SysGUID:" + userSid);
+                        WriteLog("WritePermissionsOnDir", "ruleGUID:" + ruleSid);
                     }
-                    foreach (IdentityReference ir in groupGUIDS)
+                    foreach (IdentityReference ir in groupSids)
                     {
                         WriteLog("WritePermissionsOnDir", "groupGUIDS:" + ir.ToString());
                     }
 
-                    if (SysGUID.IndexOf(ruleGUID) == 0)
+                    if (userSid.IndexOf(ruleSid) == 0)
                     {
                         // Only rules with the Traverse right are logged for the user; the group
                         // loop below applies the same filter.
-                        if (!((int)FileSystemRights.Traverse == ((int)rule.FileSystemRights & (int)FileSystemRights.Traverse)))
+                        if (!(FileSystemRights.Traverse == (rule.FileSystemRights & FileSystemRights.Traverse)))
                         {
                             continue;
                         }
@@ -526,11 +526,11 @@ namespace FolderSizeCalc
                         }
                     }
 
-                    foreach (IdentityReference ir in groupGUIDS)
+                    foreach (IdentityReference ir in groupSids)
                     {
-                        if (ir.ToString().IndexOf(ruleGUID) == 0)
+                        if (ir.ToString().IndexOf(ruleSid) == 0)
                         {
-                            if ((int)FileSystemRights.Traverse == ((int)rule.FileSystemRights & (int)FileSystemRights.Traverse))
+                            if (FileSystemRights.Traverse == (rule.FileSystemRights & FileSystemRights.Traverse))
                             {
                                 if (FolderSizeCalc.OptionValues.debugMode)
                                 {
