@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Shared;
-using FolderSizeCalc;
 using FolderSizeCalc.info;
 
 #endregion
@@ -40,7 +39,7 @@ namespace FolderSizeCalc
 
 		public FolderSizeCalcMainProcess()
 		{
-			//Cearter For FolderSizeCalc - DO NOTHING
+			//Constructor For FolderSizeCalc - DO NOTHING
 		}
 
 		#region Start Program Run Sequence
@@ -142,9 +141,9 @@ namespace FolderSizeCalc
 					}
 					
                     // Build the Folder List Initialization Screen		
-					info.Log.WriteToLog(ProjectInfo.ProjectLog, "RunOnCommandLine", "Searching : " + OptionValues.searchLocation.FullName.ToString(), LogPriority.debug);
+					info.Log.WriteToLog(ProjectInfo.ProjectLog, "RunOnCommandLine", "Searching : " + OptionValues.searchLocation.FullName, LogPriority.debug);
 
-                    Console.WriteLine("Building Folder List for " + OptionValues.searchLocation.FullName.ToString() + "\n");
+                    Console.WriteLine("Building Folder List for " + OptionValues.searchLocation.FullName + "\n");
                     // The depth and the minimum and maximum size filters are applied while the
                     // list is built.
                     BuildList.ProcessFolder(OptionValues.searchLocation, OptionValues.levels, OptionValues.minimum, OptionValues.maximum);
@@ -175,11 +174,11 @@ namespace FolderSizeCalc
 		public static void OutputReportContents()
 		{
 			Console.WriteLine("\nCreating Report Output...");
-			info.Log.WriteToLog(ProjectInfo.ProjectLog, "OutputReportContents", "Outputting to file type : " + OptionValues.fileType.ToString(), LogPriority.debug);
+			info.Log.WriteToLog(ProjectInfo.ProjectLog, "OutputReportContents", "Outputting to file type : " + OptionValues.fileType, LogPriority.debug);
 			//all outputs except to printer
 			string currentPath = "";
 			string currentFile = "";
-			string currentPad = "0";
+			char currentPad = '0';
 			try
 			{
 				// File output and printing are independent. One run can do both, with the file
@@ -188,7 +187,7 @@ namespace FolderSizeCalc
 				{
 					// Reports go to a Reports folder beside the executable, which is created on
 					// first use.
-					currentPath = Application.StartupPath.ToString() + "\\Reports\\";
+					currentPath = Application.StartupPath + "\\Reports\\";
 					DirectoryInfo path = new DirectoryInfo(currentPath);
 					if (!path.Exists)
 					{
@@ -206,14 +205,14 @@ namespace FolderSizeCalc
 					dtTemp = DateTime.Now.Day.ToString();
 					if (dtTemp.Length == 1)
 					{
-						dtTemp = dtTemp.PadLeft(2, Convert.ToChar(currentPad));
+						dtTemp = dtTemp.PadLeft(2, currentPad);
 					}
 					currentFile = currentFile + dtTemp;
 
 					dtTemp = DateTime.Now.Month.ToString();
 					if (dtTemp.Length == 1)
 					{
-						dtTemp = dtTemp.PadLeft(2, Convert.ToChar(currentPad));
+						dtTemp = dtTemp.PadLeft(2, currentPad);
 					}
 					currentFile = currentFile + dtTemp;
 
@@ -224,24 +223,24 @@ namespace FolderSizeCalc
 					dtTemp = DateTime.Now.Hour.ToString();
 					if (dtTemp.Length == 1)
 					{
-						dtTemp = dtTemp.PadLeft(2, Convert.ToChar(currentPad));
+						dtTemp = dtTemp.PadLeft(2, currentPad);
 					}
 					currentFile += dtTemp;
 
 					dtTemp = DateTime.Now.Minute.ToString();
 					if (dtTemp.Length == 1)
 					{
-						dtTemp = dtTemp.PadLeft(2, Convert.ToChar(currentPad));
+						dtTemp = dtTemp.PadLeft(2, currentPad);
 
 					}
 					currentFile += dtTemp;
 
 					// The extension keeps the case of fileType as given. OutputDatasetToFile
 					// upper-cases it only to choose the export format.
-					currentFile = currentFile + "." + OptionValues.fileType.ToString();
+					currentFile = currentFile + "." + OptionValues.fileType;
 
                     info.Log.WriteToLog(ProjectInfo.ProjectLog, "OutputReportContents", "Outputting to File Name : " + currentFile, LogPriority.debug);
-                    OutputDatasetToFile(currentFile, OptionValues.fileType.ToString());
+                    OutputDatasetToFile(currentFile, OptionValues.fileType);
 				}
 				
 				//If sent via the command line -P, then send directly to the device
@@ -268,7 +267,7 @@ namespace FolderSizeCalc
 				// The section and object names must match those in the report design. A missing
 				// name, or an object that is not a TextObject, throws here.
 				TextObject titleText = (TextObject)sizerReport.ReportDefinition.Sections["Section2"].ReportObjects["txtReportTitle"];
-                titleText.Text = "Report for : " + OptionValues.searchLocation.FullName.ToString();
+                titleText.Text = "Report for : " + OptionValues.searchLocation.FullName;
 
 				TextObject folderText = (TextObject)sizerReport.ReportDefinition.Sections["Section2"].ReportObjects["txtSizeColLabel"];
 				folderText.Text = "Folder size in ";

@@ -18,8 +18,8 @@ namespace FolderSizeCalc
         private static string folderErrors = "";
         private static string fileErrors = "";
         private bool CloseFromTray;
-        private int hundred;
-        private double percent;
+        private int folderCount;
+        private double foldersPerStep;
         private frmDialog dialog;
 
         #region InitialiseVariables
@@ -627,7 +627,7 @@ namespace FolderSizeCalc
                 string ErrString = "Please validate the following entries:\n";
                 if(txtLocation.Text.Length> 0)
                 {
-                    if(CheckIfEmpty(new DirectoryInfo(txtLocation.Text.ToString())))
+                    if(CheckIfEmpty(new DirectoryInfo(txtLocation.Text)))
                     {
                         ErrString += "Empty Folder for initial search location\n";
                         ErrCheck = false;                        
@@ -688,14 +688,14 @@ namespace FolderSizeCalc
                     var searchLocation = OptionValues.searchLocation;
 
                     dialog.Text = "Building Folder List...";
-                    hundred = searchLocation.GetDirectories().Length;
-                    if(hundred<20)
+                    folderCount = searchLocation.GetDirectories().Length;
+                    if(folderCount<20)
                     {
-                        dialog.pbBar.Step = 100/hundred;
-                        percent = 1;
+                        dialog.pbBar.Step = 100/folderCount;
+                        foldersPerStep = 1;
                     } else
                     {
-                        percent = hundred/20;
+                        foldersPerStep = folderCount/20;
                     }
                     BuildList.ProcessFolder(searchLocation, dialog);
 
@@ -884,7 +884,7 @@ namespace FolderSizeCalc
         {
             fbdStart.ShowNewFolderButton = false;
             fbdStart.ShowDialog(this);
-            txtLocation.Text = fbdStart.SelectedPath.ToString();
+            txtLocation.Text = fbdStart.SelectedPath;
         }
 
         #endregion
@@ -942,8 +942,8 @@ namespace FolderSizeCalc
         private void menuContents_Click(object sender, EventArgs e)
         {
             var strHelpFile = Application.StartupPath + @"\Help\FolderSizeCalcHelp.chm";
-            var picHelp = new FileInfo(strHelpFile);
-            if (picHelp.Exists)
+            var helpFile = new FileInfo(strHelpFile);
+            if (helpFile.Exists)
             {
                 Log.WriteToLog(ProjectInfo.ProjectLog, "menuContents_Click",
                                @"Attempting to load helpfile: " + strHelpFile, LogPriority.Normal);
@@ -1095,8 +1095,7 @@ namespace FolderSizeCalc
                         {
                             tmpFileName = sfDialog.FileName;
                             frmWaitforDownload.Show();
-                            byte[] bFile = null;
-                            bFile = support.ReturnFile(tmpURI);
+                            byte[] bFile = support.ReturnFile(tmpURI);
                             frmWaitforDownload.Hide();
                             if (bFile != null)
                             {
