@@ -187,9 +187,7 @@ namespace FolderSizeCalc
             {
                 // Debug mode comes from ProjectInfo.testing, not from a /debug switch;
                 // present.debug is never set here.
-                bool booDebugging = FolderSizeCalc.info.ProjectInfo.testing;
-
-                return booDebugging;
+                return FolderSizeCalc.info.ProjectInfo.testing;
             }
         }
 
@@ -448,10 +446,10 @@ namespace FolderSizeCalc
             // Returns the default printer's name, or an empty string if reading it throws; the
             // failure is logged.
             string strDefault = null;
-            System.Drawing.Printing.PrinterSettings PrinterSettings1 = new System.Drawing.Printing.PrinterSettings();
+            System.Drawing.Printing.PrinterSettings printerSettings = new System.Drawing.Printing.PrinterSettings();
             try
             {
-                strDefault = PrinterSettings1.PrinterName;
+                strDefault = printerSettings.PrinterName;
             }
             catch (Exception e_error)
             {
@@ -460,7 +458,7 @@ namespace FolderSizeCalc
             }
             finally
             {
-                PrinterSettings1 = null;
+                printerSettings = null;
             }
             return strDefault;
         }//end DefaultPrinterName
@@ -508,7 +506,7 @@ namespace FolderSizeCalc
                 {
                     // Arguments are written one per log line so that the exact text of each switch
                     // can be seen.
-                    Log.WriteToLog(ProjectInfo.ProjectLog, "SetValues", param.ToString(), LogPriority.Info);
+                    Log.WriteToLog(ProjectInfo.ProjectLog, "SetValues", param, LogPriority.Info);
                 }
 
             }//end if Debug mode
@@ -592,8 +590,8 @@ namespace FolderSizeCalc
 
                                     if (debugMode)
                                     {
-                                        Log.WriteToLog(ProjectInfo.ProjectLog, "CheckSwitches", "Possible Valid Option:" + switcharg.ToString(CultureInfo.InvariantCulture), LogPriority.Info);
-                                        Console.WriteLine("Possible Valid Option:" + switcharg.ToString(CultureInfo.InvariantCulture));
+                                        Log.WriteToLog(ProjectInfo.ProjectLog, "CheckSwitches", "Possible Valid Option:" + switcharg, LogPriority.Info);
+                                        Console.WriteLine("Possible Valid Option:" + switcharg);
                                     }
                                     break;
 
@@ -708,15 +706,15 @@ namespace FolderSizeCalc
 
                                 // 10 is the length of "/FILETYPE:"; exactly three characters
                                 // follow, so "/FILETYPE:PDFX" still yields "PDF".
-                                string fileType1 = checkCaseArg.Substring(10, 3);
+                                string fileTypeArg = checkCaseArg.Substring(10, 3);
 
-                                switch (fileType1)
+                                switch (fileTypeArg)
                                 {
                                     case "PDF":
                                     case "XLS":
                                     case "RTF":
                                     case "DOC":
-                                        OptionValues.fileType = fileType1;
+                                        OptionValues.fileType = fileTypeArg;
                                         OptionValues.present.fileType = true;
                                         break;
                                     default:
@@ -744,8 +742,7 @@ namespace FolderSizeCalc
                                 // 7 is the length of "/DRIVE:", and only one character is kept, so
                                 // "/DRIVE:CD" gives "C" and a search root of "C:\".
                                 string drivetext = checkCaseArg.Substring(7, 1);
-                                bool validString = true;
-                                validString = CheckForInvalidChars(drivetext);
+                                bool validString = CheckForInvalidChars(drivetext);
 
                                 if (validString == true)
                                 {
@@ -814,14 +811,13 @@ namespace FolderSizeCalc
                                 int pathLength = checkCaseArg.Length - 10;
                                 string searchLocationString = checkCaseArg.Substring(10, pathLength);
 
-                                bool validString = true;
                                 // Colons and backslashes are not among the checked characters, so
                                 // ordinary drive paths pass this test.
-                                validString = CheckForInvalidChars(searchLocationString);
+                                bool validString = CheckForInvalidChars(searchLocationString);
 
                                 if (validString == true)
                                 {
-                                    DirectoryInfo searchLocationStore = new DirectoryInfo(@searchLocationString);
+                                    DirectoryInfo searchLocationStore = new DirectoryInfo(searchLocationString);
                                     OptionValues.searchLocation = searchLocationStore;
                                     OptionValues.present.location = true;
                                     // /location and /drive both write searchLocation, so whichever
@@ -840,17 +836,17 @@ namespace FolderSizeCalc
                                 // If parsing fails, the minimum stays 0, and it is still recorded
                                 // as present; the message in error is the only sign of the
                                 // failure.
-                                Int64 minumumArg = 0;
+                                Int64 minimumArg = 0;
                                 //try to convert the value if it's bad inform us
                                 try
                                 {
-                                    minumumArg = Convert.ToInt64(minnum, CultureInfo.CurrentCulture);
+                                    minimumArg = Convert.ToInt64(minnum, CultureInfo.CurrentCulture);
                                 }
                                 catch (FormatException)
                                 {
                                     error = "/min has some invalid arguments";
                                 }
-                                OptionValues.minimum = minumumArg;
+                                OptionValues.minimum = minimumArg;
                                 OptionValues.present.minimum = true;
                             }
                             else if (checkCaseArg.IndexOf("/MAX:") == 0)
