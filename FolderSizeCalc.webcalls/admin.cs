@@ -21,11 +21,7 @@ namespace FolderSizeCalc.web.calls
         {
             // No try/catch here, unlike the licence calls: a failed admin login call throws to the
             // caller instead of returning an empty status.
-            string loginStatus = "";
-            
-            loginStatus = checkAdminLoginWebCall(cred);
-
-            return loginStatus;
+            return checkAdminLoginWebCall(cred);
         }
 
         /// <summary>
@@ -53,11 +49,9 @@ namespace FolderSizeCalc.web.calls
         public static byte[] GetLogs(string filter)
         {
             //do that web thing
-            byte[] logInfo = getLogsWebCall(filter);
-            
             // Exceptions from the web call are not caught here, so a failed fetch throws rather
             // than returning null.
-            return logInfo;
+            return getLogsWebCall(filter);
         }
 
 
@@ -90,9 +84,7 @@ namespace FolderSizeCalc.web.calls
         public static byte[] GetErrorReports(string filter)
         {
             //do that web thing
-            byte[] reportInfo = getReportsWebCall(filter);
-
-            return reportInfo;
+            return getReportsWebCall(filter);
         }
 
         /// <summary>
@@ -125,12 +117,8 @@ namespace FolderSizeCalc.web.calls
         /// </summary>
         public static byte[] GetFSCLicences(string filter)
         {
-            // Despite the variable name, this holds licence data fetched with flag 2.
-            byte[] users = null;
             //do that web thing
-            users = getLicencesWebCall(filter);
-            
-            return users;
+            return getLicencesWebCall(filter);
         }
 
         /// <summary>
@@ -164,11 +152,8 @@ namespace FolderSizeCalc.web.calls
         public static byte[] GetFSCUsers()
         {
             // Not caught here either; a failed call throws.
-            byte[] users = null;
             //do that web thing
-            users = getUsersWebCall();
-
-            return users;
+            return getUsersWebCall();
         }
 
         /// <summary>
@@ -201,11 +186,8 @@ namespace FolderSizeCalc.web.calls
         public static byte[] GetFSCSettings()
         {
             // Not caught here; a failed call throws.
-            byte[] settings = null;
             //do that web thing
-            settings = getSettingsWebCall();
-
-            return settings;
+            return getSettingsWebCall();
         }
 
         /// <summary>

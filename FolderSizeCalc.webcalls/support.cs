@@ -25,10 +25,8 @@ namespace FolderSizeCalc.web.calls
             {
                 // Null is returned both when the call fails and when the server itself returns
                 // null, so callers cannot tell the two apart.
-                string updateInfo = null;
                 Log.WriteToLog(ProjectInfo.ProjectLog, "web.support.CheckForUpdate", "checking for update for version : " + ProjectInfo.Version, LogPriority.Critical);
-                updateInfo = checkUpdateWebCall(ProjectInfo.Version);
-                return updateInfo;
+                return checkUpdateWebCall(ProjectInfo.Version);
             }
             catch (Exception ex)
             { Log.WriteToLog(ProjectInfo.ProjectLog, "web.support.CheckForUpdate", ex, LogPriority.High); }
@@ -70,8 +68,7 @@ namespace FolderSizeCalc.web.calls
 
             // Reached only after the web call threw. The original exception is logged and replaced
             // with this message, so callers see the same text whatever the real cause was.
-            Exception noInstallerFound = new Exception("No file was found on server to return.  Please try again later.");
-            throw noInstallerFound;
+            throw new Exception("No file was found on server to return.  Please try again later.");
         }
 
         /// <summary>
